@@ -577,7 +577,7 @@ namespace LabelV6Converter
 						eleFormatting
 					)
 				);
-			LogXElement("public static TEXT", newElem);
+			LogXElement("STATIC TEXT", newElem);
 			return newElem;
 		}
 		/// <summary>

@@ -69,11 +69,11 @@ namespace LabelV6Converter
         /// </summary>
         /// <param name="sLabelPath">Path name of the LA6 file to load.</param>
         /// <returns>Returns the label object loaded.</returns>
-        public static LabelV6 LoadLabel(string sLabelPath)
+        public static LabelV6.LabelV6 LoadLabel(string sLabelPath)
         {
             // On any load failure the method still returns this dataset, holding whatever tables
             // were filled before the error.
-            LabelV6 clientLabel = new LabelV6();
+            LabelV6.LabelV6 clientLabel = new LabelV6.LabelV6();
 
             try
             {

@@ -304,21 +304,21 @@ namespace LabelV6Converter
         {
             switch (nDrawingStyle)
             {
-                case (int)LabelV6Converter.DrawStyles.KDSSolid:
+                case (int)LabelV6Converter.DrawingStyles.KvbDsSolid:
                     return "Solid";
-                case (int)LabelV6Converter.DrawStyles.KDSDot:
+                case (int)LabelV6Converter.DrawingStyles.KvbDsDot:
                     return "Dot";
-                case (int)LabelV6Converter.DrawStyles.KDSDash:
+                case (int)LabelV6Converter.DrawingStyles.KvbDsDash:
                     return "Dash";
-                case (int)LabelV6Converter.DrawStyles.KDSDashDot:
+                case (int)LabelV6Converter.DrawingStyles.KvbDsDashDot:
                     return "Dash Dot";
                 // The old dot-2 style is written as "Dash Dot Dot". Inside-solid and unknown
                 // values both fall back to "Solid".
-                case (int)LabelV6Converter.DrawStyles.KDSDot2:
+                case (int)LabelV6Converter.DrawingStyles.KvbDsDashDotDot:
                     return "Dash Dot Dot";
-                case (int)LabelV6Converter.DrawStyles.KDSTransparent:
+                case (int)LabelV6Converter.DrawingStyles.KvbDsTransparent:
                     return "Transparent";
-                case (int)LabelV6Converter.DrawStyles.KDSInsideSolid:
+                case (int)LabelV6Converter.DrawingStyles.KvbDsInsideSolid:
                     return "Solid";
                 default:
                     return "Solid";
@@ -328,25 +328,23 @@ namespace LabelV6Converter
         {
             switch (nFillingStyle)
             {
-                case (int)LabelV6Converter.FillingStyles.KFSSolid:
+                case (int)LabelV6Converter.FillingStyles.KvbFsSolid:
                     return "Solid";
-                // These labels are not named one-to-one after the old constants. For example,
-                // Crossline gives "Horizontal Line", HorzLine gives "Vertical Line", and VertLine
-                // gives "Cross". Any change here changes how existing labels look after
-                // conversion.
-                case (int)LabelV6Converter.FillingStyles.KFSCrossline:
+                // Each stored fill-style number gives the style of the same name. Any change here
+                // changes how existing labels look after conversion.
+                case (int)LabelV6Converter.FillingStyles.KvbFsHorLine:
                     return "Horizontal Line";
-                case (int)LabelV6Converter.FillingStyles.KFSHorzLine:
+                case (int)LabelV6Converter.FillingStyles.KvbFsVertLine:
                     return "Vertical Line";
-                case (int)LabelV6Converter.FillingStyles.KFSDnDiagLine:
+                case (int)LabelV6Converter.FillingStyles.KvbFsUpDiag:
                     return "Up Diagonal";
-                case (int)LabelV6Converter.FillingStyles.KFSUpDiagLine:
+                case (int)LabelV6Converter.FillingStyles.KvbFsDownDiag:
                     return "Down Diagonal";
-                case (int)LabelV6Converter.FillingStyles.KFSTransparent:
+                case (int)LabelV6Converter.FillingStyles.KvbFsTrans:
                     return "Transparent";
-                case (int)LabelV6Converter.FillingStyles.KFSVertLine:
+                case (int)LabelV6Converter.FillingStyles.KvbFsCross:
                     return "Cross";
-                case (int)LabelV6Converter.FillingStyles.KFSDiagLine:
+                case (int)LabelV6Converter.FillingStyles.KvbFsDiagCross:
                     return "Diagonal Cross";
                 default:
                     return "Solid";

@@ -53,7 +53,7 @@ namespace LabelV6Converter
             string sSourceType = TranslateDatasourceType(extSource);
             // QuickBooks sources are passed as a flag so the column heading setting is worked out
             // for them separately.
-            bool firstRowIsColHeader = getFirstRowColHeaderVal(old_label, sSourceType == "QuickBooks" ? true : false);
+            string firstRowIsColHeader = getFirstRowColHeaderVal(old_label, sSourceType == "QuickBooks" ? true : false);
 
 
 
@@ -242,7 +242,7 @@ namespace LabelV6Converter
             bool hasPreText= false;
             string subString = string.Empty;
             List<LabelV6.AtomBucketRow> subitems = new List<LabelV6.AtomBucketRow>();
-            List<LabelV6.AtomBucketRow> otherInfo = old_label.AtomBucket.Where(a => a.nType == (short)LabelV6Converter.AtomTypes.kMultiVarSub).ToList();
+            List<LabelV6.AtomBucketRow> otherInfo = old_label.AtomBucket.Where(a => a.nType == (short)LabelV6Converter.ShapeTypes.kProton).ToList();
 
             List<XElement> XMLAtomDesignerItems = new List<XElement>();
             foreach (LabelV6.AtomBucketRow item in old_label.AtomBucket) //parcours de la table AtomBucket
@@ -267,29 +267,29 @@ namespace LabelV6Converter
                 hasPreText = (!string.IsNullOrEmpty(item.sPreString) || !string.IsNullOrEmpty(item.sPostString));
                 switch (item.nType)
                 {
-                    case (short)LabelV6Converter.AtomTypes.kEllipse:
+                    case (short)LabelV6Converter.ShapeTypes.kAtomEllipse:
                         XMLAtomDesignerItems.Add(GetEllipseXElement(item, ref nDesignerItemsCreated));
                         break;
-                    case (short)LabelV6Converter.AtomTypes.kLine:
+                    case (short)LabelV6Converter.ShapeTypes.kAtomLine:
                         XMLAtomDesignerItems.Add(GetLineXElement(item, ref nDesignerItemsCreated));
                         break;
-                    case (short)LabelV6Converter.AtomTypes.kRectangle:
+                    case (short)LabelV6Converter.ShapeTypes.kAtomRectangle:
                         XMLAtomDesignerItems.Add(GetRectangleXElement(item, ref nDesignerItemsCreated));
                         break;
-                    case (short)LabelV6Converter.AtomTypes.kBarcode:
+                    case (short)LabelV6Converter.ShapeTypes.kAtomBarCode:
                         // Only the sub-variable rows whose parent is this barcode and whose type
                         // is not zero are passed on.
                         XMLAtomDesignerItems.Add(GetBarcodeXElementGroup(hasPreText,subitems, otherInfo.Where(a => a.nParent == item.nIndex && a.nType != 0).ToList(), item, ref nDesignerItemsCreated, firstRowIsColHeader, Fields, namesOfItemsAlreadyUsed.ToList()));
                         break;
-                    case (short)LabelV6Converter.AtomTypes.kStaticText:
+                    case (short)LabelV6Converter.ShapeTypes.kAtomText:
                         XMLAtomDesignerItems.Add(GetStaticTextXElementGroup(hasPreText,subitems, item, ref nDesignerItemsCreated, firstRowIsColHeader, Fields, namesOfItemsAlreadyUsed.ToList()));
                         break;
-                    case (short)LabelV6Converter.AtomTypes.kPicture:
+                    case (short)LabelV6Converter.ShapeTypes.kAtomPicture:
                         XMLAtomDesignerItems.Add(GetPictureXElement(item, ref nDesignerItemsCreated, firstRowIsColHeader, Fields));
                         break;
                     // Sub-variable rows are only converted through their parent barcode and never
                     // add an element of their own.
-                    case (short)LabelV6Converter.AtomTypes.kMultiVarSub:
+                    case (short)LabelV6Converter.ShapeTypes.kProton:
                         break;
                     default:
                         // Unknown atom types still add an empty designer item so the item count

@@ -338,7 +338,7 @@ namespace LabelV6Converter
                     if (item.sSValue.Length % 2 != 0)
                     {
                         item.nBcSym = (int)LabelV6Converter.Symbologies.KBcSym128;
-                        LabelV6Converter.AddWaspConversionError(LabelV6Converter.WaspConversionError.WaspConversionErrorLevel.Information,
+                        LabelV6Converter.AddWaspConversionError(WaspConversionError.WaspConversionErrorLevel.Information,
                             item.sName + ": The new version of Labeler only supports an even number of digits for Code 128 'C'. Since we noticed you have an odd number of digits in the value, we switched the symbology of this barcode to Code 128 'Auto'. You may switch it back if needed.", item.sName + ": Code 128 'C' switched to Code 128 'Auto'");
                     }
                 }

@@ -86,6 +86,11 @@ namespace LabelV6Converter {
 			KBcSymStd39 = 11,
 			KBcSymPdf417 = 12,
 			KBcSymMaxicode = 13,
+			KBcSymMaxiA = KBcSymMaxicode,
+			KBcSymMaxiB = KBcSymMaxicode,
+			KBcSymMaxiC = KBcSymMaxicode,
+			KBcSymMaxiDHL = KBcSymMaxicode,
+			KBcSymMaxiSpecial = KBcSymMaxicode,
 			KBcSymDataMatrix = 14,
 			KBcSymRss14 = 15,
 			KBcSymRss14T = 16,
@@ -100,6 +105,7 @@ namespace LabelV6Converter {
 			KBcSymUccean128 = 25,
 			KBcSymItf14 = 26,
 			KbcSymIsbn = 27,
+			KBcSymVeriCode = 28,
 			KBcSymLast = KbcSymIsbn
 		}
 
@@ -214,18 +220,6 @@ namespace LabelV6Converter {
 			notInMDB = 1,
 			notAnywhere = 2,
 			found = 3
-		}
-
-		public enum numeric_alpha {
-			A,	B,	C,	D,	E,	F,	G,	H,	I,	J,	K,	L,	M,	N,	O,	P,	Q,	R,	S,	T,	U,	V,	W,	X,	Y,	Z,
-			a,	b,	c,	d,	e,	f,	g,	h,	i,	j,	k,	l,	m,	n,	o,	p,	q,	r,	s,	t,	u,	v,	w,	x,	y,	z
-		}
-
-		public enum SerialAlphaCharSet {
-			UpperCase = 0,
-			LowerCase = 1,
-			UpperThenLower = 2,
-			LowerThenUpper = 3
 		}
 
 		public enum fields_dataType {

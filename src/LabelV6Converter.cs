@@ -721,9 +721,9 @@ namespace LabelV6Converter
 
             // The colour, style and filling values computed here are not placed in the picture
             // element below.
-            double fg = GetVb6Color(item.lForeColor);
+            Color fg = GetVb6Color(item.lForeColor);
 
-            double rp = GetVb6Color(item.lFillColor);
+            Color rp = GetVb6Color(item.lFillColor);
 
             String ds = TranslateDrawingStyle(item.nDrawStyle);
 

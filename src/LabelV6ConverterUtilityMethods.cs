@@ -484,7 +484,7 @@ namespace LabelV6Converter
             return retVal;
         }
 
-        public static string getFirstRowColHeaderVal(LabelV6 oldLabel, bool isQuickBooks)
+        public static string getFirstRowColHeaderVal(LabelV6.LabelV6 oldLabel, bool isQuickBooks)
         {
             string colHeaderVal = "false";
             try
@@ -526,7 +526,7 @@ namespace LabelV6Converter
             return "Descending";
         }
 
-        public static string TranslateNoSortTable(LabelV6 oldLabel)
+        public static string TranslateNoSortTable(LabelV6.LabelV6 oldLabel)
         {
             string tableToSortOn = string.Empty;
             
@@ -548,7 +548,7 @@ namespace LabelV6Converter
             return tableToSortOn;
         }
 
-        public static string TranslateSortStatus(LabelV6 oldLabel, string fsName)
+        public static string TranslateSortStatus(LabelV6.LabelV6 oldLabel, string fsName)
         {
             string sortStatus = string.Empty;
             
