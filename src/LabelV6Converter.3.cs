@@ -192,14 +192,14 @@ namespace LabelV6Converter
                 ArrayList currentMDBlayoutRow = null;
                 // When layouts.mdb cannot be found, the conversion continues with the settings
                 // stored in the label, and only a verbose message is logged.
-                if (string.IsNullOrEmpty(mdbpath) || !System.IO.Directory.Exists(mdbpath) || !File.Exists(mdbpath + "\\layouts.mdb"))
+                if (string.IsNullOrEmpty(mdbpath) || !System.IO.Directory.Exists(mdbpath) || !File.Exists(Path.Combine(mdbpath, "layouts.mdb")))
                 {
                     AddWaspConversionError(WaspConversionError.WaspConversionErrorLevel.Verbose, "Conversion of print layout error: The Labeler v6 file 'layouts.mdb' could  not be located (using instead the layout settings from the lab itself.", "Page Layout");
                     currentMDBlayoutRow = new ArrayList();
                 }
                 else
                 {
-                    currentMDBlayoutRow = foundLayoutRow(layoutRow, mdbpath + "\\layouts.mdb");
+                    currentMDBlayoutRow = foundLayoutRow(layoutRow, Path.Combine(mdbpath, "layouts.mdb"));
                     forUtilMDB = currentMDBlayoutRow;
                 }
                 // A null list means the mdb was opened but the layout was missing or unusable; the
@@ -601,7 +601,7 @@ namespace LabelV6Converter
 
                 else
                 {
-                    waspInstallPathFromRegistry = _wPath + "\\Resources\\PageLayouts.xml";
+                    waspInstallPathFromRegistry = Path.Combine(_wPath, "Resources", "PageLayouts.xml");
                 }
             }
             catch (Exception ex)

@@ -76,7 +76,7 @@ namespace LabelV6Converter
 
         public const string default_PATH_TO_OLD_LABELER = @"C:\Program Files (x86)\Northwind Labelsoft\Labeler";
 
-        public const string LAB_V7_LAYOUT_XML = @"Resources\PageLayouts.xml";
+        public const string LAB_V7_LAYOUT_XML = "Resources/PageLayouts.xml";
 
         /// <summary>
         /// Scale factor from source units to layout units; 96 is the WPF device-independent pixel

@@ -196,7 +196,7 @@ namespace LabelV6Converter
                 if (qb_interface_schema == null)
                 {
                     string conStr = string.Format("Provider=Microsoft.ACE.OLEDB.12.0;Data Source={0};Jet OLEDB:Database Password=<database-password>",
-                                                    System.IO.Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), "Resources\\QuickBooksInterfaceFile.accdb"));
+                                                    System.IO.Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), "Resources/QuickBooksInterfaceFile.accdb"));
                     con = new OleDbConnection(conStr);
                     con.Open();
                     qb_interface_schema = con.GetOleDbSchemaTable(System.Data.OleDb.OleDbSchemaGuid.Columns, new object[] { null, null, tableName, null });
