@@ -4,7 +4,6 @@
 // the Access file; Provider and password keys are ignored. Compiled into the converter's own
 // assembly, so these types win over the framework's (warning CS0436).
 using System.Data.Common;
-using System.IO;
 using Mono.Data.Sqlite;
 
 namespace System.Data.OleDb
@@ -36,11 +35,7 @@ namespace System.Data.OleDb
 
         public void Open()
         {
-            if (!File.Exists(dataSource))
-            {
-                throw new OleDbException("Could not find file '" + dataSource + "'.", null);
-            }
-            SqliteConnection = new SqliteConnection("Data Source=" + dataSource);
+            SqliteConnection = new SqliteConnection("Data Source=" + dataSource + ";FailIfMissing=True");
             try
             {
                 SqliteConnection.Open();
@@ -54,7 +49,7 @@ namespace System.Data.OleDb
             catch (SqliteException e)
             {
                 SqliteConnection.Close();
-                throw new OleDbException("Unrecognized database format '" + dataSource + "'.", e);
+                throw new OleDbException(e.Message, e);
             }
         }
 
