@@ -538,7 +538,7 @@ namespace LabelV6Converter
 			XElement eleFormatting;
 			// No formatting is written for StringBuilder text, because each sub-item carries its
 			// own, or when the source format is null.
-			if(eleStringBuilder != null || item.IssSFormatBCNull())
+			if(eleStringBuilder != null || item.IssSFormatNull())
 				eleFormatting = null;
 			else
 				eleFormatting = TranslateDataFormatting("FormattingValueM", item.sSFormat);

@@ -53,7 +53,8 @@ namespace LabelV6Converter.Tests
             XElement labx = TestLabels.Convert(TestLabels.Make("text",
                 "INSERT INTO AtomBucket (nType, nIndex, sName, nSVType, nDTVal, nDT4Mat_D, fWidth, fHeight) VALUES (5, 10, 'Date1', 3, 0, 2, 1, 0.2)",
                 "INSERT INTO AtomBucket (nType, nIndex, sName, sSValue, sPreString, sPostString, fWidth, fHeight) VALUES (5, 11, 'Qty1', '5', 'Qty: ', ' pcs', 1, 0.2)",
-                "INSERT INTO AtomBucket (nType, nIndex, sName, sSValue, nRotation, fLeft, fTop, fWidth, fHeight) VALUES (5, 12, 'Turned1', 'Up', 1, 1, 1, 1, 0.5)"));
+                "INSERT INTO AtomBucket (nType, nIndex, sName, sSValue, nRotation, fLeft, fTop, fWidth, fHeight) VALUES (5, 12, 'Turned1', 'Up', 1, 1, 1, 1, 0.5)",
+                "INSERT INTO AtomBucket (nType, nIndex, sName, sSValue, sSFormat, fWidth, fHeight) VALUES (5, 13, 'Price1', '2', '0.00', 1, 0.2)"));
 
             XElement serial = TestLabels.Item(labx, "Serial1");
             Assert.Equal("SerialNumer", (string)serial.Element("MappedType"));
@@ -77,6 +78,8 @@ namespace LabelV6Converter.Tests
             Assert.Equal(48f, (float)turned.Element("Width"));
             Assert.Equal(96f, (float)turned.Element("Height"));
             Assert.Equal(120f, (float)turned.Element("Top"));
+
+            Assert.Equal("0.00", (string)TestLabels.Item(labx, "Price1").Descendants("FormattingString").Single());
         }
 
         [Fact]
