@@ -165,7 +165,7 @@ namespace LabelV6Converter
 
                         select new XElement("Sort",
                                       new XElement("Name", sortRow.sName.Replace(" ", "")),
-                                      sortRow.Status)),
+                                      new XElement("Status", sortRow.Status))),
                    new XElement(source,
                              new XElement("SourceTypeValue", sSourceType),
                              new XElement("ConnectionString", TranslateConnectionString(extSource, sSourceType)),

@@ -119,7 +119,9 @@ namespace LabelV6Converter.Tests
         [Fact]
         public void ConvertsCsvAndOdbcDataSourcesAndJoins()
         {
-            XElement csv = TestLabels.Convert(TestLabels.Make("csv")).Descendants("DataSource").Single();
+            XElement csvLabx = TestLabels.Convert(TestLabels.Make("csv"));
+            Assert.Equal("Active", (string)csvLabx.Descendants("Sort").Single(s => (string)s.Element("Name") == "Sort1").Element("Status"));
+            XElement csv = csvLabx.Descendants("DataSource").Single();
             Assert.Equal("CSV", (string)csv.Element("SourceTypeValue"));
             Assert.Equal("/data/items.csv", (string)csv.Element("FileNamePath"));
             Assert.Equal("items.csv", (string)csv.Element("FileName"));
