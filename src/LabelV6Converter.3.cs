@@ -399,8 +399,7 @@ namespace LabelV6Converter
 
                     XmlElement writeSpaceHorz = elementWithValue("SpaceHorz", 8, doc, fromMdb);
                     pagelayout.AppendChild(writeSpaceHorz);
-                    // Records the horizontal spacing from the last layout written, in a static
-                    // field.
+                    // Records the horizontal spacing of the layout written for this label.
                     spaceHorizDiffer = fromMdb[8].ToString();
                     XmlElement writeSpaceVert = elementWithValue("SpaceVert", 9, doc, fromMdb);
                     pagelayout.AppendChild(writeSpaceVert);

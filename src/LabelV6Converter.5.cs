@@ -19,6 +19,7 @@ namespace LabelV6Converter
         {
             listConversionErrors = new List<WaspConversionError>();
             filterPromptChecked = false;
+            spaceHorizDiffer = string.Empty;
             bConvertSuccess = true;
             sConvertedFilePath = sourceLabel;
             string newLabx = System.IO.Path.ChangeExtension(sourceLabel, ".labx");

@@ -44,6 +44,10 @@ namespace LabelV6Converter.Tests
             Assert.Equal("5160(1)", (string)labx.Element("Layout").Element("Type"));
             Assert.Equal(copies, StoredLayouts("5160(1)").Length);
             Assert.Equal("3", (string)StoredLayouts("5160(1)")[0].Element("LabelWidth"));
+
+            TestLabels.Convert(TestLabels.Make("spaced", "UPDATE PageLayout SET Type = '5161', SpaceHorz = 0.3"));
+            labx = TestLabels.Convert(TestLabels.Make("layout"));
+            Assert.Equal("0.125", (string)labx.Descendants("layout_Horizontal").Single());
         }
 
         [Fact]
