@@ -254,9 +254,8 @@ namespace LabelV6Converter
 
 			if (!string.IsNullOrEmpty(singleRowItem.sPostString))
 			{
-				// The postfix reuses nLastPosition, the same number as the last sub-item, rather
-				// than the one after it.
-				eleStringBuilderItems = addPostOrMidString(singleRowItem, eleStringBuilderItems, "PostFix", "Static", nLastPosition, singleRowItem.nType, firstRowIsColHeader, fieldRowsCol, listItemNames);
+				// The postfix takes the position after the last sub-item.
+				eleStringBuilderItems = addPostOrMidString(singleRowItem, eleStringBuilderItems, "PostFix", "Static", nLastPosition + 1, singleRowItem.nType, firstRowIsColHeader, fieldRowsCol, listItemNames);
 			}
 
 			XElement xelemnt = new XElement("StringBuilder",

@@ -54,7 +54,8 @@ namespace LabelV6Converter.Tests
                 "INSERT INTO AtomBucket (nType, nIndex, sName, nSVType, nDTVal, nDT4Mat_D, fWidth, fHeight) VALUES (5, 10, 'Date1', 3, 0, 2, 1, 0.2)",
                 "INSERT INTO AtomBucket (nType, nIndex, sName, sSValue, sPreString, sPostString, fWidth, fHeight) VALUES (5, 11, 'Qty1', '5', 'Qty: ', ' pcs', 1, 0.2)",
                 "INSERT INTO AtomBucket (nType, nIndex, sName, sSValue, nRotation, fLeft, fTop, fWidth, fHeight) VALUES (5, 12, 'Turned1', 'Up', 1, 1, 1, 1, 0.5)",
-                "INSERT INTO AtomBucket (nType, nIndex, sName, sSValue, sSFormat, fWidth, fHeight) VALUES (5, 13, 'Price1', '2', '0.00', 1, 0.2)"));
+                "INSERT INTO AtomBucket (nType, nIndex, sName, sSValue, sSFormat, fWidth, fHeight) VALUES (5, 13, 'Price1', '2', '0.00', 1, 0.2)",
+                "INSERT INTO AtomBucket (nType, nIndex, sName, sSValue, sPostString, nSubSMode) VALUES (5, 14, 'Part.0', 'A', '!', 0), (5, 15, 'Part.1', 'B', NULL, 1), (5, 16, 'Part2', 'C', NULL, 0)"));
 
             XElement serial = TestLabels.Item(labx, "Serial1");
             Assert.Equal("SerialNumer", (string)serial.Element("MappedType"));
@@ -72,6 +73,10 @@ namespace LabelV6Converter.Tests
                                 .Select(i => (string)i.Element("Position") + ":" + (string)i.Descendants("DisplayValue").Single())
                                 .ToArray();
             Assert.Equal(new[] { "1:Qty: ", "2:5", "3: pcs" }, parts);
+            parts = TestLabels.Item(labx, "Part.0").Descendants("MyStringBuilderItem")
+                              .Select(i => (string)i.Element("Position") + ":" + (string)i.Descendants("DisplayValue").Single())
+                              .ToArray();
+            Assert.Equal(new[] { "1:A", "2:B", "3:!" }, parts);
 
             XElement turned = TestLabels.Item(labx, "Turned1");
             Assert.Equal("-90", (string)turned.Element("Degrees"));
