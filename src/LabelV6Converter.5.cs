@@ -256,9 +256,9 @@ namespace LabelV6Converter
                     if (item.sName.EndsWith(".000") || item.sName.EndsWith(".0"))
                     {
                         subString = item.sName.Substring(0, item.sName.IndexOf("."));
-                        // The match is a substring test, so a prefix such as "Item1" also picks up
-                        // "Item10" and related entries.
-                        subitems = old_label.AtomBucket.Where(atomBucketRows => atomBucketRows.sName.Contains(subString)).ToList<LabelV6.AtomBucketRow>();
+                        // Only the entries named "<prefix>." belong to the group, so "Item1" does
+                        // not pick up "Item10" or "MyItem1".
+                        subitems = old_label.AtomBucket.Where(atomBucketRows => atomBucketRows.sName.StartsWith(subString + ".")).ToList<LabelV6.AtomBucketRow>();
                     }
                     else
                     {
