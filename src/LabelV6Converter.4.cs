@@ -403,11 +403,12 @@ namespace LabelV6Converter
 
                 case LabelV6Converter.RotationAngles.KRotate90:
                     newRotationAngle = -90;
-                    // This value is half the difference between the two sides, not a ratio. Moving
-                    // top and left by it spins the box about its center when width and height are
-                    // swapped. Example: a 100x40 box gives 30, so top goes up by 30, left goes
-                    // down by 30, and the box becomes 40x100 with the same center.
-                    heightWidthRatio = (item.fWidth > item.fHeight) ? (item.fWidth - item.fHeight) / 2 : (item.fHeight - item.fWidth) / 2;
+                    // This value is half the signed difference of height less width, not a ratio.
+                    // Moving top and left by it spins the box about its center when width and
+                    // height are swapped. Example: a 100x40 (width x height) box gives -30, so top
+                    // goes up by 30, left goes right by 30, and the box becomes 40x100 with the
+                    // same center.
+                    heightWidthRatio = (item.fHeight - item.fWidth) / 2;
                     // This method changes item in place: fTop, fLeft, fWidth and fHeight. Callers
                     // must not apply the shift a second time. A square item gives 0 here, so only
                     // the angle changes.
@@ -425,7 +426,7 @@ namespace LabelV6Converter
                     // A 270 degree turn swaps the sides like 90 does, so it uses the same shift
                     // about the center. A 180 degree turn keeps the footprint, so that case leaves
                     // the coordinates alone.
-                    heightWidthRatio = (item.fWidth > item.fHeight) ? (item.fWidth - item.fHeight) / 2 : (item.fHeight - item.fWidth) / 2;
+                    heightWidthRatio = (item.fHeight - item.fWidth) / 2;
                     item.fTop += heightWidthRatio;
                     item.fLeft -= heightWidthRatio;
                     tempDim = item.fWidth;

@@ -53,7 +53,7 @@ namespace LabelV6Converter.Tests
             XElement labx = TestLabels.Convert(TestLabels.Make("text",
                 "INSERT INTO AtomBucket (nType, nIndex, sName, nSVType, nDTVal, nDT4Mat_D, fWidth, fHeight) VALUES (5, 10, 'Date1', 3, 0, 2, 1, 0.2)",
                 "INSERT INTO AtomBucket (nType, nIndex, sName, sSValue, sPreString, sPostString, fWidth, fHeight) VALUES (5, 11, 'Qty1', '5', 'Qty: ', ' pcs', 1, 0.2)",
-                "INSERT INTO AtomBucket (nType, nIndex, sName, sSValue, nRotation, fLeft, fTop, fWidth, fHeight) VALUES (5, 12, 'Turned1', 'Up', 1, 1, 1, 1, 0.5)",
+                "INSERT INTO AtomBucket (nType, nIndex, sName, sSValue, nRotation, fLeft, fTop, fWidth, fHeight) VALUES (5, 12, 'Turned1', 'Up', 1, 1, 1, 1, 0.5), (5, 17, 'Turned3', 'Down', 3, 1, 1, 1, 0.5)",
                 "INSERT INTO AtomBucket (nType, nIndex, sName, sSValue, sSFormat, fWidth, fHeight) VALUES (5, 13, 'Price1', '2', '0.00', 1, 0.2)",
                 "INSERT INTO AtomBucket (nType, nIndex, sName, sSValue, sPostString, nSubSMode) VALUES (5, 14, 'Part.0', 'A', '!', 0), (5, 15, 'Part.1', 'B', NULL, 1), (5, 16, 'Part2', 'C', NULL, 0)"));
 
@@ -82,7 +82,12 @@ namespace LabelV6Converter.Tests
             Assert.Equal("-90", (string)turned.Element("Degrees"));
             Assert.Equal(48f, (float)turned.Element("Width"));
             Assert.Equal(96f, (float)turned.Element("Height"));
-            Assert.Equal(120f, (float)turned.Element("Top"));
+            Assert.Equal(72f, (float)turned.Element("Top"));
+            Assert.Equal(120f, (float)turned.Element("Left"));
+            XElement turned3 = TestLabels.Item(labx, "Turned3");
+            Assert.Equal("-270", (string)turned3.Element("Degrees"));
+            Assert.Equal(72f, (float)turned3.Element("Top"));
+            Assert.Equal(120f, (float)turned3.Element("Left"));
 
             Assert.Equal("0.00", (string)TestLabels.Item(labx, "Price1").Descendants("FormattingString").Single());
         }
