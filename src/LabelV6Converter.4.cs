@@ -1067,6 +1067,8 @@ namespace LabelV6Converter
             String leftBracket = "None";
             try
             {
+                if (rowval == null)
+                    return leftBracket;
                 object partval = rowval.nODBCBracketOption;
                 bracketOption = rowval.nODBCBracketOption;
                 // SquareBrackets and WhereTableName both give "[". Values that are not defined
@@ -1099,6 +1101,8 @@ namespace LabelV6Converter
             String rightBracket = "None";
             try
             {
+                if (rowval == null)
+                    return rightBracket;
                 object partval = rowval.nODBCBracketOption;
                 bracketOption = rowval.nODBCBracketOption;
                 ODBCbrackets brack = (ODBCbrackets)bracketOption;
@@ -1183,6 +1187,8 @@ namespace LabelV6Converter
             string sODBCBracketCharacters = "";
             try
             {
+                if (rowval == null)
+                    return sODBCBracketCharacters;
                 sODBCBracketCharacters = rowval.sODBCBracketCharacters;
             }
             catch (System.Exception ex)
@@ -1212,6 +1218,8 @@ namespace LabelV6Converter
                 }
                 else
                 {
+                    if (dataSourceRow == null)
+                        return strippedFilename;
                     // The file name is read by position from column 2. If the columns are
                     // reordered, this breaks. Every "#" becomes "." to bring back the extension.
                     var ca = dataSourceRow.ItemArray[2].ToString().Replace('#', '.');

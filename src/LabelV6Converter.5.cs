@@ -38,10 +38,9 @@ namespace LabelV6Converter
 
 
             ExtDataSrc5Row extSource = null;
-            // Rows[0] is read right after the null check, so an empty data source table throws
-            // here rather than leaving extSource null; extSource is also read without a null check
-            // further down.
-            if (old_label.ExtDataSrc5.Rows != null && old_label.ExtDataSrc5.Rows[0].ItemArray.Count() > 0)
+            // An empty data source table leaves extSource null, and the data source is written
+            // with no source type.
+            if (old_label.ExtDataSrc5.Rows != null && old_label.ExtDataSrc5.Rows.Count > 0 && old_label.ExtDataSrc5.Rows[0].ItemArray.Count() > 0)
             {
                 extSource = (ExtDataSrc5Row)old_label.ExtDataSrc5.Rows[0];
             }
@@ -138,10 +137,10 @@ namespace LabelV6Converter
             }
             string family = null;
             string type = null;
-            // lastPageLayoutRow is null when the old label has no page layout rows, and this line
-            // then throws.
-            family = (lastPageLayoutRow.Family != null ? lastPageLayoutRow.Family : null);
-            type  = (lastPageLayoutRow.Type != null ? lastPageLayoutRow.Type : null);
+            // lastPageLayoutRow is null when the old label has no page layout rows, and the
+            // family and type then stay null.
+            family = (lastPageLayoutRow != null ? lastPageLayoutRow.Family : null);
+            type  = (lastPageLayoutRow != null ? lastPageLayoutRow.Type : null);
             if (!string.IsNullOrEmpty(type))
             {
                 string fileType = updateLayoutFile(lastPageLayoutRow);
@@ -173,7 +172,7 @@ namespace LabelV6Converter
                              new XElement("MaxReturned", "200"),
                              new XElement("FileNamePath", TranslateFilePath(extSource, firstRowIsColHeader, sSourceType)),
                              new XElement("FileName", TranslateFilename(extSource, old_label.Links.Count)),
-                             new XElement("Delimeter", extSource.sTxtDelim),
+                             new XElement("Delimeter", (extSource != null ? extSource.sTxtDelim : null)),
                              new XElement("ODBCdelimeterLeft", TranslateODBC_left_bracket(extSource)),
                              new XElement("ODBCdelimeterRight", TranslateODBC_right_bracket(extSource)),
                              new XElement("ODBCdelimeterTableName", getBracketCharacters(extSource)),

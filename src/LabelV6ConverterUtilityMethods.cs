@@ -637,6 +637,8 @@ namespace LabelV6Converter
             XElement layoutItems = new XElement("LayoutItems");
             try
             {
+                if (layoutRow == null)
+                    return layoutItems;
                 string forUtilMDBLCID = string.Empty;
                 if (forUtilMDB != null && forUtilMDB.Count > 0 && forUtilMDB[0] != null && !string.IsNullOrEmpty(forUtilMDB[0].ToString()))
                 {

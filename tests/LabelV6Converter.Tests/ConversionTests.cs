@@ -151,6 +151,16 @@ namespace LabelV6Converter.Tests
         }
 
         [Fact]
+        public void ConvertsALabelWithoutADataSourceOrPageLayout()
+        {
+            XElement labx = TestLabels.Convert(TestLabels.Make("bare", "DELETE FROM ExtDataSrc5", "DELETE FROM PageLayout"));
+            Assert.Equal("", (string)labx.Descendants("SourceTypeValue").Single());
+            Assert.Equal("", (string)labx.Element("Layout").Element("Type"));
+            Assert.Equal("Text1", (string)TestLabels.Item(labx, "Text1").Element("ObjectName"));
+            Assert.DoesNotContain(Converter.listConversionErrors, e => e.ErrorLevel == WaspConversionError.WaspConversionErrorLevel.Error);
+        }
+
+        [Fact]
         public void ConvertsFiltersLeavingOutBlankComparisons()
         {
             XElement labx = TestLabels.Convert(TestLabels.Make("filters",
