@@ -136,6 +136,8 @@ namespace LabelV6Converter
             // alignment other than zero turns the caption on.
             if (item.nBcSym == (int)Symbologies.KBcSymDataMatrix ||
                 item.nBcSym == (int)Symbologies.KBcSymPdf417 ||
+                item.nBcSym == (int)Symbologies.KBcSymMaxicode ||
+                item.nBcSym == (int)Symbologies.KBcSymMicroPdf417 ||
                 item.nBcSym == (int)Symbologies.KBcSymPostNet)
             {   
                 return "false";

@@ -109,6 +109,7 @@ namespace LabelV6Converter.Tests
 
             XElement maxi = TestLabels.Item(labx, "Maxi1").Element("Barcode");
             Assert.Equal("MaxiCode", (string)maxi.Element("Symbology"));
+            Assert.Equal("false", (string)maxi.Element("ShowInCaption"));
             Assert.Equal("123450000", (string)maxi.Element("PostalCode"));
             Assert.Equal("840", (string)maxi.Element("CountryCode"));
             Assert.Equal("001", (string)maxi.Element("ClassOfService"));
