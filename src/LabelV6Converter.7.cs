@@ -416,9 +416,21 @@ namespace LabelV6Converter {
 		{
 			char[] sA = m_symExp.ToCharArray();
 
-			// Only the first match is taken. A match at index 0 is impossible because a "}" there
-			// would need a "{" before it.
+			// Only one match is taken: the first, or for OR the first that no AND binds (below).
+			// A match at index 0 is impossible because a "}" there would need a "{" before it.
 			int c = m_symExp.IndexOf("}" + op + "{");
+			// An OR pair whose outer token is also an AND operand waits for that AND, so
+			// "{0}+{1}*({2}+{3})" joins 2 and 3 first and then 1 with them.
+			while (c > 0 && op == "+")
+			{
+				int before = m_symExp.LastIndexOf('{', c) - 1;
+				int after = m_symExp.IndexOf('}', c + 2) + 1;
+				if ((before < 0 || sA[before] != '*') && (after >= sA.Length || sA[after] != '*'))
+				{
+					break;
+				}
+				c = m_symExp.IndexOf("}" + op + "{", c + 1);
+			}
 			if (c > 0)
 			{
 
