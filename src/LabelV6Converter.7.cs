@@ -548,6 +548,7 @@ namespace LabelV6Converter {
 			bool collectingVals=false;
 			bool collectingField=false;
 			bool bNull = false;
+			bool inQuotes = false;
 			for (int j = 0; j < sA.Length; j++)
 			{
 				if (sA[j]=='[')
@@ -643,7 +644,12 @@ namespace LabelV6Converter {
 					bNull = true;
 					collectingVals = true;
 				}
-				else if (collectingVals && (sA[j] != '\'') && (sA[j] != '\"') && (!Char.IsWhiteSpace(sA[j])))
+				else if (collectingVals && ((sA[j] == '\'') || (sA[j] == '\"')))
+				{
+					// Quotes are dropped, but the spaces between them belong to the value.
+					inQuotes = !inQuotes;
+				}
+				else if (collectingVals && (sA[j] != '\'') && (sA[j] != '\"') && (inQuotes || !Char.IsWhiteSpace(sA[j])))
 				{
 				    if (bNull==false){
 					temptempTree.Value = temptempTree.Value + sA[j];

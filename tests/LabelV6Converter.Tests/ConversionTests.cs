@@ -184,6 +184,22 @@ namespace LabelV6Converter.Tests
 
             Assert.True(TestLabels.Warned("Data Source Filter"));
             Assert.Equal("1", (string)labx.Element("SelectedFilter"));
+
+            labx = TestLabels.Convert(TestLabels.Make("grouping",
+                "DELETE FROM FilterNew",
+                "INSERT INTO FilterNew VALUES ('Filter1', 'items#csv', '', 'SKU', '<>', 'A1', '', 'OR'), ('Filter1', 'items#csv', '', 'Qty', '>', '5', '', 'AND'), " +
+                "('Filter1', 'items#csv', '(', 'Qty', '=', '1', '', 'OR'), ('Filter1', 'items#csv', '', 'SKU', '=', '''B 2''', ')', '(End)')"));
+            Assert.Equal("Or(SKU IsNotEqualTo A1,And(Qty IsGreaterThan 5,Or(Qty IsEqualTo 1,SKU IsEqualTo B 2)))",
+                         Describe(labx.Descendants("FilterDescriptor").First()));
+        }
+
+        static string Describe(XElement descriptor)
+        {
+            if (descriptor.Element("LogicalOperator") == null)
+            {
+                return (string)descriptor.Element("Member") + " " + (string)descriptor.Element("Operator") + " " + (string)descriptor.Element("Value");
+            }
+            return (string)descriptor.Element("LogicalOperator") + "(" + string.Join(",", descriptor.Element("FilterDescriptors").Elements("FilterDescriptor").Select(Describe)) + ")";
         }
 
         [Fact]
