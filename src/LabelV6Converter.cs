@@ -410,11 +410,11 @@ namespace LabelV6Converter
 
         {
 
-            // For charset 3 the index is shifted by 26 in either direction before lookup, so with
+            // For charset 4 the index is shifted by 26 in either direction before lookup, so with
             // the same stored value the upper and lower halves swap: 0 becomes 26 ("a") and 30
-            // becomes 4 ("E"). Every other charset value, including 4, uses the index as it
+            // becomes 4 ("E"). Every other charset value, including 3, uses the index as it
             // stands, where 0..25 are upper case and 26..51 lower case.
-            if (nSerialAlphaCharSet == 3) // Upper then Lower
+            if (nSerialAlphaCharSet == 4) // Lower then Upper
 
             {
 

@@ -55,13 +55,18 @@ namespace LabelV6Converter.Tests
                 "INSERT INTO AtomBucket (nType, nIndex, sName, sSValue, sPreString, sPostString, fWidth, fHeight) VALUES (5, 11, 'Qty1', '5', 'Qty: ', ' pcs', 1, 0.2)",
                 "INSERT INTO AtomBucket (nType, nIndex, sName, sSValue, nRotation, fLeft, fTop, fWidth, fHeight) VALUES (5, 12, 'Turned1', 'Up', 1, 1, 1, 1, 0.5), (5, 17, 'Turned3', 'Down', 3, 1, 1, 1, 0.5)",
                 "INSERT INTO AtomBucket (nType, nIndex, sName, sSValue, sSFormat, fWidth, fHeight) VALUES (5, 13, 'Price1', '2', '0.00', 1, 0.2)",
-                "INSERT INTO AtomBucket (nType, nIndex, sName, sSValue, sPostString, nSubSMode) VALUES (5, 14, 'Part.0', 'A', '!', 0), (5, 15, 'Part.1', 'B', NULL, 1), (5, 16, 'Part2', 'C', NULL, 0)"));
+                "INSERT INTO AtomBucket (nType, nIndex, sName, sSValue, sPostString, nSubSMode) VALUES (5, 14, 'Part.0', 'A', '!', 0), (5, 15, 'Part.1', 'B', NULL, 1), (5, 16, 'Part2', 'C', NULL, 0)",
+                "INSERT INTO AtomBucket (nType, nIndex, sName, nSVType, nSerialAlphaCharSet) VALUES (5, 18, 'Alpha3', 6, 3), (5, 19, 'Alpha4', 6, 4)"));
 
             XElement serial = TestLabels.Item(labx, "Serial1");
             Assert.Equal("SerialNumer", (string)serial.Element("MappedType"));
             XElement serialNumber = serial.Descendants("SerialNumber").Single();
             Assert.Equal("1000", (string)serialNumber.Element("StartAtSeed"));
             Assert.Equal("5", (string)serialNumber.Element("Step"));
+            XElement alpha = TestLabels.Item(labx, "Alpha3").Descendants("SerialAlpha").Single();
+            Assert.Equal("A Z", (string)alpha.Element("StartAtSeed") + " " + (string)alpha.Element("RolloverAfterNumber"));
+            alpha = TestLabels.Item(labx, "Alpha4").Descendants("SerialAlpha").Single();
+            Assert.Equal("a z", (string)alpha.Element("StartAtSeed") + " " + (string)alpha.Element("RolloverAfterNumber"));
 
             XElement dateTime = TestLabels.Item(labx, "Date1").Descendants("DateTime").Single();
             Assert.Equal("Date", (string)dateTime.Element("Includes"));
