@@ -190,10 +190,10 @@ namespace LabelV6Converter
                     return fieldName;
                 bool openTableConnection = false;
                 OleDbConnection con = null;
-                // The schema table is loaded only once and then kept in qb_interface_schema. It is
-                // filtered by the tableName of the first call, so later calls compare against that
-                // same table's columns.
-                if (qb_interface_schema == null)
+                // The schema table is kept in qb_interface_schema, filtered by tableName, and is
+                // loaded again when a call names another table. Column 2 of the rowset is
+                // TABLE_NAME.
+                if (qb_interface_schema == null || qb_interface_schema.Rows.Count == 0 || qb_interface_schema.Rows[0].ItemArray[2].ToString() != tableName)
                 {
                     string conStr = string.Format("Provider=Microsoft.ACE.OLEDB.12.0;Data Source={0};Jet OLEDB:Database Password=<database-password>",
                                                     System.IO.Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), "Resources/QuickBooksInterfaceFile.accdb"));
