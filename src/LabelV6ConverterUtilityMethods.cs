@@ -184,12 +184,12 @@ namespace LabelV6Converter
         /// </summary>
         public static string check_custom(string fieldName, string tableName, string sourceType)
         {
+            bool openTableConnection = false;
+            OleDbConnection con = null;
             try
             {
                 if (sourceType != "QuickBooks")
                     return fieldName;
-                bool openTableConnection = false;
-                OleDbConnection con = null;
                 // The schema table is kept in qb_interface_schema, filtered by tableName, and is
                 // loaded again when a call names another table. Column 2 of the rowset is
                 // TABLE_NAME.
@@ -199,25 +199,28 @@ namespace LabelV6Converter
                                                     System.IO.Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), "Resources/QuickBooksInterfaceFile.accdb"));
                     con = new OleDbConnection(conStr);
                     con.Open();
-                    qb_interface_schema = con.GetOleDbSchemaTable(System.Data.OleDb.OleDbSchemaGuid.Columns, new object[] { null, null, tableName, null });
                     openTableConnection = true;
+                    qb_interface_schema = con.GetOleDbSchemaTable(System.Data.OleDb.OleDbSchemaGuid.Columns, new object[] { null, null, tableName, null });
                 }
                 for (int col_iter = 0; col_iter < qb_interface_schema.Rows.Count; col_iter++)
                 {
                     // Column 3 of the OLE DB Columns schema rowset is COLUMN_NAME. A match returns
-                    // the name unchanged before the connection-close step below is reached.
+                    // the name unchanged; the finally block still closes the connection.
                     if (qb_interface_schema.Rows[col_iter].ItemArray[3].ToString() == fieldName)
                     {
                         return fieldName;
                     }
                 }
-                if (openTableConnection)
-                    con.Close();
                 fieldName += "_CUST";
             }
             catch(System.Exception e)
             {
                 LogException(e);
+            }
+            finally
+            {
+                if (openTableConnection)
+                    con.Close();
             }
             return fieldName;
         }
