@@ -74,12 +74,13 @@ namespace LabelV6Converter
             // On any load failure the method still returns this dataset, holding whatever tables
             // were filled before the error.
             LabelV6.LabelV6 clientLabel = new LabelV6.LabelV6();
+            System.Data.OleDb.OleDbConnection conn = null;
 
             try
             {
                 var connectionString = string.Format("Provider=Microsoft.Jet.OLEDB.4.0;Data Source={0}", sLabelPath);
 
-                System.Data.OleDb.OleDbConnection conn = new System.Data.OleDb.OleDbConnection(connectionString);
+                conn = new System.Data.OleDb.OleDbConnection(connectionString);
 
                 conn.Open();
 
@@ -137,9 +138,6 @@ namespace LabelV6Converter
                     conn);
                 System.Data.OleDb.OleDbDataAdapter adptPrintInfo = new System.Data.OleDb.OleDbDataAdapter(cmdPrintInfo);
                 adptPrintInfo.Fill(clientLabel, "PrintInfo");
-
-                // An exception skips Close, leaving the connection open.
-                conn.Close();
             }
             catch (Exception ex)
             {
@@ -169,6 +167,12 @@ namespace LabelV6Converter
                         "Connection issue in reading .lab file in LoadLabel(" + sLabelPath + ")", "");
                     LogException(ex);
                 }
+            }
+            finally
+            {
+                // The connection is closed after an error as well.
+                if (conn != null)
+                    conn.Close();
             }
 
             return clientLabel;
@@ -454,19 +458,21 @@ namespace LabelV6Converter
         public static ArrayList foundLayoutRow(LabelV6.PageLayoutRow layoutRow, String mdbPath)
         {
             ArrayList al = new ArrayList();
+            System.Data.OleDb.OleDbConnection conn = null;
+            System.Data.OleDb.OleDbDataReader reader = null;
 
             try
             {
                 var connectionString = string.Format("Provider=Microsoft.Jet.OLEDB.4.0;Data Source={0}", mdbPath);
 
-                System.Data.OleDb.OleDbConnection conn = new System.Data.OleDb.OleDbConnection(connectionString);
+                conn = new System.Data.OleDb.OleDbConnection(connectionString);
                 conn.Open();
 
                 String query = "SELECT * FROM PageLayout WHERE Family = ? AND Type = ?";
                 System.Data.OleDb.OleDbCommand cmdPageLayouts = new System.Data.OleDb.OleDbCommand(query, conn);
                 cmdPageLayouts.Parameters.AddWithValue("@Family", layoutRow.Family.ToString());
                 cmdPageLayouts.Parameters.AddWithValue("@Type", layoutRow.Type.ToString());
-                System.Data.OleDb.OleDbDataReader reader = cmdPageLayouts.ExecuteReader();
+                reader = cmdPageLayouts.ExecuteReader();
 
                 // Only the first matching row is used; later rows with the same Family and Type
                 // are ignored.
@@ -476,7 +482,6 @@ namespace LabelV6Converter
                     {
                         AddWaspConversionError(WaspConversionError.WaspConversionErrorLevel.Error,
                                 "Conversion of print layout failed: The Labeler v6 file 'layouts.mdb' did not contain the layout referenced by the .lab file selected.", "Page Layout");
-                        // Returning here skips closing the reader and connection.
                         return null;
                     }
                     // Every column is copied in table order, so layouts.mdb's PageLayout column
@@ -491,18 +496,20 @@ namespace LabelV6Converter
                     currentLayoutSearchStatus = foundLayout.notInMDB;
                     return null;
                 }
-
-
-
-                reader.Close();
-                conn.Close();
-
             }
             catch (Exception ex)
             {
                 // After an exception the list is returned as far as it was filled, possibly empty,
                 // and the caller then falls back to the label's own layout.
                 LogException(ex);
+            }
+            finally
+            {
+                // The reader and connection are closed on every return, and after an error.
+                if (reader != null)
+                    reader.Close();
+                if (conn != null)
+                    conn.Close();
             }
 
             return al;
