@@ -222,7 +222,7 @@ namespace LabelV6Converter
         public static string ValidateNewLabxFileName(string sLabxFile)
         {
             // Each pass makes one candidate name and checks it against the disk again. The loop
-            // ends when a free name is found, or when the parenthesized suffix is not a number.
+            // ends when a free name is found.
             while (System.IO.File.Exists(sLabxFile))
             {
                 string fileName = System.IO.Path.GetFileNameWithoutExtension(sLabxFile);
@@ -261,13 +261,13 @@ namespace LabelV6Converter
                 int unique_num = 0;
 
                 // The parse reads the text between the parentheses. If it is not an integer, as in
-                // "Tag (draft)", the loop stops and returns a path that already exists, without
-                // making it unique.
+                // "Tag (draft)", the name is treated as not yet numbered and gets " (1)".
                 bool isUnique_num = int.TryParse(unique_part.Substring(1, unique_part.Length - 2), out unique_num);
 
                 if (!isUnique_num)
                 {
-                    break;
+                    sLabxFile = sLabxFile.Substring(0, sLabxFile.Length - 5) + " (1).labx";
+                    continue;
                 }
 
                 // This counts the characters of " (n)" for the old number, so a change in digit

@@ -20,6 +20,11 @@ namespace LabelV6Converter.Tests
             TestLabels.Convert(label);
             Assert.Equal(Path.Combine(TestLabels.Folder, "beside (1).labx"), Converter.sConvertedFilePath);
             Assert.True(File.Exists(Converter.sConvertedFilePath));
+
+            label = TestLabels.Make("draft (v2)");
+            TestLabels.Convert(label);
+            TestLabels.Convert(label);
+            Assert.Equal(Path.Combine(TestLabels.Folder, "draft (v2) (1).labx"), Converter.sConvertedFilePath);
         }
 
         [Fact]
