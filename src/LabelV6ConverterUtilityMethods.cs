@@ -63,7 +63,7 @@ namespace LabelV6Converter
 
                 // This step assumes an ODBC string laid out as
                 // "xxx;DSN=name;...;UID=user;PWD=pw;". The DSN runs from the first '=' to the 2nd
-                // ';', UID ends at the 4th ';' and PWD at the 5th. For example,
+                // ';', and UID and PWD each run to the next ';'. For example,
                 // "ODBC;DSN=Inv;X;UID=sa;PWD=pw;" becomes "Dsn=Inv;uid=sa;PWD=pw".
                 if (string.Compare(sourceType, "ODBC") == 0)
                 {
@@ -74,18 +74,17 @@ namespace LabelV6Converter
                     if (CountStringOccurrences(connectionString, "UID=") > 0)
                     {
                         uidStart = NthIndexOf(connectionString, "UID=", 1) + 4;
-                        uidEnd = NthIndexOf(connectionString, ";", 4);
+                        uidEnd = connectionString.IndexOf(';', uidStart);
                     }
                     int pwdStart = -1;
                     int pwdEnd = -1;
                     if (CountStringOccurrences(connectionString, "PWD=") > 0)
                     {
                         pwdStart = NthIndexOf(connectionString, "PWD=", 1) + 4;
-                        pwdEnd = NthIndexOf(connectionString, ";", 5);
+                        pwdEnd = connectionString.IndexOf(';', pwdStart);
                     }
-                    // If the string has fewer semicolons than those positions, NthIndexOf returns
-                    // -1 and Substring throws. The catch then leaves connectionString as it was
-                    // before this block.
+                    // If a part has no ';' after it, the search returns -1 and Substring throws.
+                    // The catch then leaves connectionString as it was before this block.
                     string odbcConnectionString = "Dsn=" + connectionString.Substring(dsnStart, dsnEnd - dsnStart);
                     if (uidStart > -1)
                     {

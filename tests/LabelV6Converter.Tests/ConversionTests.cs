@@ -159,6 +159,10 @@ namespace LabelV6Converter.Tests
             Assert.Equal("Items", (string)join.Element("TableFrom"));
             Assert.Equal("Stock", (string)join.Element("TableTo"));
             Assert.Equal("ItemSKU", (string)join.Element("TableToColumnName"));
+
+            odbc = TestLabels.Convert(TestLabels.Make("odbc",
+                "UPDATE ExtDataSrc5 SET lDataSourceType = 13, sDataSource = 'ODBC;DSN=Inventory;UID=sa;PWD=secret;', sRecordSource = 'dbo.Items'"));
+            Assert.Equal("Dsn=Inventory;uid=sa;PWD=secret", (string)odbc.Descendants("ConnectionString").Single());
         }
 
         [Fact]
