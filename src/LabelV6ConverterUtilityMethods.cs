@@ -146,9 +146,8 @@ namespace LabelV6Converter
                 // is "Link results.Link results.T.F".
                 for (int it = linkTableCount - 1; it >= 0; it--)
                 {
-                    // Substring(4) throws on stop names shorter than 4 characters. The catch then
-                    // skips the prefixing and the name goes to check_custom as built so far.
-                    if (linksTable[it].StopTableName == tableName || linksTable[it].StopTableName.Substring(4) == tableName)
+                    // A stop name is compared as it stands and without its "dbo." prefix.
+                    if (linksTable[it].StopTableName == tableName || (linksTable[it].StopTableName.StartsWith("dbo.") && linksTable[it].StopTableName.Substring(4) == tableName))
                     {
                         foundTable = true;
                         gToPop = numOfGs;

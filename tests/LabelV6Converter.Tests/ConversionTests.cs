@@ -163,6 +163,9 @@ namespace LabelV6Converter.Tests
             odbc = TestLabels.Convert(TestLabels.Make("odbc",
                 "UPDATE ExtDataSrc5 SET lDataSourceType = 13, sDataSource = 'ODBC;DSN=Inventory;UID=sa;PWD=secret;', sRecordSource = 'dbo.Items'"));
             Assert.Equal("Dsn=Inventory;uid=sa;PWD=secret", (string)odbc.Descendants("ConnectionString").Single());
+
+            var links = Converter.LoadLabel(TestLabels.Make("links", "INSERT INTO Links VALUES ('Items', 'SKU', 'dbo.Stock', 'ItemSKU'), ('Stock', 'Bin', 'Bin', 'Bin')")).Links;
+            Assert.Equal("Link results.Stock.Qty", Converter.computeFieldName("Stock", links, "Qty", 1, "true", "ODBC"));
         }
 
         [Fact]
