@@ -96,7 +96,7 @@ namespace LabelV6Converter
 		{
 			double dAngle = 0;
 			// A vertical line is handled apart from the general case. If both points are equal,
-			// the general branch runs instead, divides 0 by a zero length and yields NaN.
+			// the general branch runs with a zero length and gives an angle of 0.
 			if ((fx1 == fx2) && (fy1 != fy2))
 			{
 				if (fy1 < fy2)
@@ -112,7 +112,7 @@ namespace LabelV6Converter
 				// The ratio |dy|/length is always in [0,1], so Asin returns 0..90 degrees. The
 				// quadrant is restored below from the signs of dx and dy. Example: (0,0) to (1,1)
 				// gives asin(0.7071) = 45.
-				dInverseSin = fAbsDeltaY / fLineWidth;
+				dInverseSin = (fLineWidth == 0 ? 0 : fAbsDeltaY / fLineWidth);
 				dAngle = (Math.Asin(dInverseSin) * 180.0 / Math.PI);
 				// X grows while Y shrinks, which mirrors the angle into the 90..180 range.
 				// Example: 45 becomes 135.
