@@ -649,7 +649,7 @@ namespace LabelV6Converter {
 					// Quotes are dropped, but the spaces between them belong to the value.
 					inQuotes = !inQuotes;
 				}
-				else if (collectingVals && (sA[j] != '\'') && (sA[j] != '\"') && (inQuotes || !Char.IsWhiteSpace(sA[j])))
+				else if (collectingVals && (inQuotes || !Char.IsWhiteSpace(sA[j])))
 				{
 				    if (bNull==false){
 					temptempTree.Value = temptempTree.Value + sA[j];

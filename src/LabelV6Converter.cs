@@ -414,7 +414,7 @@ namespace LabelV6Converter
             // the same stored value the upper and lower halves swap: 0 becomes 26 ("a") and 30
             // becomes 4 ("E"). Every other charset value, including 3, uses the index as it
             // stands, where 0..25 are upper case and 26..51 lower case.
-            if (nSerialAlphaCharSet == 4) // Lower then Upper
+            if (nSerialAlphaCharSet == (int)SerialAlphaCharSet.LowerThenUpper)
 
             {
 
