@@ -270,10 +270,10 @@ namespace LabelV6Converter
                     continue;
                 }
 
-                // This counts the characters of " (n)" for the old number, so a change in digit
-                // count is handled. Example: "Tag (9).labx" drops 4+5 characters and becomes "Tag
-                // (10).labx".
-                int filename_part_chars = (" (" + unique_num + ")").Length;
+                // This counts the characters of the old "(n)" and of a space before it, so a change
+                // in digit count is handled. Example: "Tag (9).labx" drops 4+5 characters and
+                // becomes "Tag (10).labx", and "Tag(9).labx" drops 3+5 and becomes the same.
+                int filename_part_chars = unique_part.Length + (fileName.EndsWith(" " + unique_part) ? 1 : 0);
 
                 unique_num++;
 

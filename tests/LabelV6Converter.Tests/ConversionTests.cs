@@ -25,6 +25,12 @@ namespace LabelV6Converter.Tests
             TestLabels.Convert(label);
             TestLabels.Convert(label);
             Assert.Equal(Path.Combine(TestLabels.Folder, "draft (v2) (1).labx"), Converter.sConvertedFilePath);
+
+            label = TestLabels.Make("copy(9)");
+            File.Delete(Path.Combine(TestLabels.Folder, "copy (10).labx"));
+            TestLabels.Convert(label);
+            TestLabels.Convert(label);
+            Assert.Equal(Path.Combine(TestLabels.Folder, "copy (10).labx"), Converter.sConvertedFilePath);
         }
 
         [Fact]
